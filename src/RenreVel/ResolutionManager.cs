@@ -1,0 +1,12 @@
+using UnityEngine;
+
+
+namespace RenreVel
+{
+    public class ResolutionManager : MonoBehaviour
+    {
+        void Update()
+        {
+        }
+    }
+}
