@@ -51,8 +51,7 @@ public class Egg : FSM
 	void LaunchUpdate()
 	{
 		transform.position = transform.position + velocity * TimeManager.deltaTime;
-		// gravity is negative by default, so Vector3.down times it pushes up; a positive value
-		// makes the egg fall.
-		velocity += Vector3.down * gravity * TimeManager.deltaTime;
+		// gravity is negative by default, so the egg rises, slows and falls back.
+		velocity += Vector3.up * gravity * TimeManager.deltaTime;
 	}
 }
