@@ -31,8 +31,13 @@ namespace RenreVel
         public float GetArclength(float t)
         {
             float length = 0f;
+            Vector3 previous = GetPointAt(0f);
             for (int i = 1; i <= SAMPLES; i++)
-                length += Vector3.Distance(GetPointAt(t * (i - 1) / SAMPLES), GetPointAt(t * i / SAMPLES));
+            {
+                Vector3 point = GetPointAt(t * i / SAMPLES);
+                length += Vector3.Distance(previous, point);
+                previous = point;
+            }
             return length;
         }
 
@@ -40,11 +45,16 @@ namespace RenreVel
         public float ClosetTtoPosition(Vector3 position)
         {
             float closest = 0f;
+            float closestDistance = Vector3.Distance(GetPointAt(0f), position);
             for (int i = 1; i <= SAMPLES; i++)
             {
                 float t = (float)i / SAMPLES;
-                if (Vector3.Distance(GetPointAt(t), position) < Vector3.Distance(GetPointAt(closest), position))
+                float distance = Vector3.Distance(GetPointAt(t), position);
+                if (distance < closestDistance)
+                {
                     closest = t;
+                    closestDistance = distance;
+                }
             }
             return closest;
         }
