@@ -5,7 +5,7 @@ namespace RenreVel
 {
     public class PersistentData : MonoBehaviour
     {
-        private const float NUM_LEVELS = 4;
+        private const int NUM_LEVELS = 4;
         public static int score = 0;
         public static string LastLoadedLevel;
         public static string endScreenToUnload;
@@ -19,7 +19,7 @@ namespace RenreVel
         /// <summary>
         /// Holds one star count per level; all counts are zero unless a save is loaded.
         /// </summary>
-        public static int[] levelStars = new int[(int)NUM_LEVELS];
+        public static int[] levelStars = new int[NUM_LEVELS];
 
         public static void Reset()
         {
