@@ -57,7 +57,7 @@ public sealed class ES2_AudioClip : ES2Type
 					// The clip is built only once name, sample count, channels and frequency are
 					// read; a count below five returns null.
 					clip = AudioClip.Create(name, samples, channels, freq, false);
-					clip.SetData(reader.ReadArray<float>(new ES2_float() as ES2Type), 0);
+					clip.SetData(reader.ReadArray<float>(new ES2_float()), 0);
 					break;
 				default:
 					return clip;
