@@ -27,14 +27,12 @@ public class CameraMinSize : MonoBehaviour {
         // 720 ≈ 8.89.
         float minSizeFit = (cameraStartSize * referenceResolution.x) / referenceResolution.y;
 
-        float xMinOK = cameraStartSize;
-
         float xSize = Mathf.Max(minSizeFit, cameraStartSize * cachedCamera.aspect);
         // This height keeps that half-width visible. On 4:3 it is 8.89 / 1.333 ≈ 6.67, so the
         // camera grows. On wider screens it drops below the start size, and the start size wins.
         float yMatchXMinOK = xSize / cachedCamera.aspect;
 
-        cachedCamera.orthographicSize = Mathf.Max(xMinOK, yMatchXMinOK);
+        cachedCamera.orthographicSize = Mathf.Max(cameraStartSize, yMatchXMinOK);
         DrawDebugFrustum();
     }
 
