@@ -104,7 +104,7 @@ public class Arm : MonoBehaviour
 
 		// Length of the partly grown tip segment, used so distances along the arm count from the
 		// wrist.
-		float ax = Vector3.Distance(armPoints[armPoints.Count - 1], armPoints[armPoints.Count - 2]);
+		float tipSegmentLength = Vector3.Distance(armPoints[armPoints.Count - 1], armPoints[armPoints.Count - 2]);
 
         //add vertices
 		for (int i = 0; i < armPoints.Count; i++)
@@ -113,7 +113,7 @@ public class Arm : MonoBehaviour
 
 			// Distance from the wrist; wobble ramps from 0 at 1 unit to full at 2.5 units so the
 			// hand end stays steady.
-			float dist = Mathf.Max(0f, (armPoints.Count - 2 - i) * POINT_DISTANCE + ax);
+			float dist = Mathf.Max(0f, (armPoints.Count - 2 - i) * POINT_DISTANCE + tipSegmentLength);
 
 			float wobbleStr = HotFuncs.LerpScale(1f, 2.5f, 0f, 1f, dist);
 
