@@ -23,7 +23,7 @@ public class CameraTrackObjectAlongSpline : MonoBehaviour
 		float arcLength = spline.GetArclength(1f);
 		// Target lags the object by trackOffsetDist along the curve, converted from distance to a
 		// 0..1 parameter.
-		float desiredT = spline.ClosetTtoPosition(obj.position) - trackOffsetDist / arcLength;
+		float desiredT = spline.ClosestTToPosition(obj.position) - trackOffsetDist / arcLength;
 
 		float delta = spline.GetArclength(desiredT) - spline.GetArclength(t);
 

@@ -97,7 +97,7 @@ public class JobTests : GameTest
 
 		Assert.InRange(camera.x - Find<Hand>().transform.position.x, 0.2f, 2f);
 		camera.z = 0f;
-		Assert.InRange(Vector3.Distance(spline.GetPointAt(spline.ClosetTtoPosition(camera)), camera), 0f, 0.1f);
+		Assert.InRange(Vector3.Distance(spline.GetPointAt(spline.ClosestTToPosition(camera)), camera), 0f, 0.1f);
 	}
 
 	[Fact]

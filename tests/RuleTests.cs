@@ -212,8 +212,8 @@ public class RuleTests : GameTest
 		Assert.InRange(spline.GetArclength(1f), 4f, 4.5f);
 		Assert.True(spline.GetArclength(0.25f) < spline.GetArclength(0.5f));
 		Assert.Equal(0f, spline.GetArclength(-1f));
-		Assert.Equal(1f, spline.ClosetTtoPosition(new Vector3(2f, 3f)));
-		Assert.Equal(0.5f, spline.ClosetTtoPosition(new Vector3(2.5f, -0.5f)), 2);
+		Assert.Equal(1f, spline.ClosestTToPosition(new Vector3(2f, 3f)));
+		Assert.Equal(0.5f, spline.ClosestTToPosition(new Vector3(2.5f, -0.5f)), 2);
 	}
 
 	[Fact]

@@ -42,7 +42,7 @@ namespace RenreVel
         }
 
         // Sampled: the nearest of SAMPLES + 1 evenly spaced values of t.
-        public float ClosetTtoPosition(Vector3 position)
+        public float ClosestTToPosition(Vector3 position)
         {
             float closest = 0f;
             float closestDistance = Vector3.Distance(GetPointAt(0f), position);
